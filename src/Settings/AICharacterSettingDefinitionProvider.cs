@@ -1,0 +1,17 @@
+using Volo.Abp.Localization;
+using Volo.Abp.Settings;
+using QuaviNia.XTime.Site.LocalText.Zh_Hans;
+
+namespace QuaviNia.XTime.AICharacter.Settings
+{
+    /// <summary>
+    /// No settings are defined yet; this provider only registers the module with the settings
+    /// system.
+    /// </summary>
+    public class AICharacterSettingDefinitionProvider : SettingDefinitionProvider
+    {
+        public override void Define(ISettingDefinitionContext context)
+        {
+        }
+    }
+}
