@@ -1,6 +1,5 @@
 using Volo.Abp.Localization;
 using Volo.Abp.Settings;
-using QuaviNia.XTime.Site.LocalText.Zh_Hans;
 
 namespace QuaviNia.XTime.AICharacter.Settings
 {

@@ -1,7 +1,6 @@
 using Volo.Abp.Features;
 using Volo.Abp.Localization;
 using Volo.Abp.Validation.StringValues;
-using QuaviNia.XTime.Site.LocalText.Zh_Hans;
 using QuaviNia.XTime.Site.Localization;
 
 namespace QuaviNia.XTime.AICharacter.Settings

@@ -3,7 +3,6 @@ using Volo.Abp;
 using Volo.Abp.Domain.Repositories;
 using Volo.Abp.Domain.Services;
 using QuaviNia.XTime.Site.Exceptions;
-using QuaviNia.XTime.Site.Site.Eto;
 
 namespace QuaviNia.XTime.AICharacter.Character.Manager
 {
