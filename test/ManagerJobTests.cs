@@ -54,18 +54,22 @@ public class ManagerJobTests : HostTestBase
     }
 
     [Fact]
-    public async Task Update_category_links_deletes_the_dropped_keeps_the_rest_and_returns_the_new()
+    public async Task Update_category_links_deletes_the_dropped_keeps_the_rest_and_the_parents_and_returns_the_new()
     {
         var categories = Get<ICategoriesRepository>();
-        var kept = await categories.InsertAsync(new Categories(Guid.NewGuid(), null));
+        var parent = await categories.InsertAsync(new Categories(Guid.NewGuid(), null));
+        var kept = await categories.InsertAsync(new Categories(Guid.NewGuid(), parent.Id));
         var dropped = await categories.InsertAsync(new Categories(Guid.NewGuid(), null));
-        var added = await categories.InsertAsync(new Categories(Guid.NewGuid(), null));
+        var added = await categories.InsertAsync(new Categories(Guid.NewGuid(), parent.Id));
         var characterId = Guid.NewGuid();
         var links = Get<ICharacterCategoriesRepository>();
-        await links.InsertAsync(new CharacterCategories(characterId, kept.Id));
-        await links.InsertAsync(new CharacterCategories(characterId, dropped.Id));
+        var manager = Get<CharacterCategoriesManager>();
+        foreach (var link in await manager.CreateAsync(characterId, new List<Guid> { kept.Id, dropped.Id }))
+        {
+            await links.InsertAsync(link);
+        }
 
-        var newLinks = await Get<CharacterCategoriesManager>().UpdateAsync(characterId, new List<Guid> { kept.Id, added.Id });
+        var newLinks = await manager.UpdateAsync(characterId, new List<Guid> { kept.Id, added.Id });
         foreach (var link in newLinks)
         {
             await links.InsertAsync(link);
@@ -73,7 +77,7 @@ public class ManagerJobTests : HostTestBase
 
         Assert.Equal(added.Id, Assert.Single(newLinks).CategoryId);
         var stored = (await ReadBackAsync<CharacterCategories>()).Select(x => x.CategoryId).OrderBy(x => x);
-        Assert.Equal(new[] { kept.Id, added.Id }.OrderBy(x => x), stored);
+        Assert.Equal(new[] { parent.Id, kept.Id, added.Id }.OrderBy(x => x), stored);
     }
 
     [Fact]
@@ -90,26 +94,26 @@ public class ManagerJobTests : HostTestBase
     }
 
     [Fact]
-    public async Task Update_timbre_may_keep_its_own_code()
+    public async Task Update_timbre_may_keep_its_own_code_and_clear_its_default()
     {
         var channel = await NewChannelAsync();
         var config = await NewConfigAsync();
-        var timbre = await NewTimbreAsync(channel.Id, config.Id, "voice-1");
+        var timbre = await NewTimbreAsync(channel.Id, config.Id, "voice-1", isDefault: true);
 
         await Get<ITimbresRepository>().UpdateAsync(await Get<TimbresManager>().UpdateAsync(
             timbre, config.Id, "VOICE-1", "Slow", "Slower", "slow.mp3", Status.Disabled, false, 3));
 
         var stored = Assert.Single(await ReadBackAsync<Timbres>());
         Assert.Equal(("VOICE-1", "Slow", "Slower", "slow.mp3"), (stored.ThirdPartyTimbresCode, stored.Title, stored.Synopsis, stored.Demo));
-        Assert.Equal((Status.Disabled, 3), (stored.Status, stored.Sort));
+        Assert.Equal((Status.Disabled, 3, false), (stored.Status, stored.Sort, stored.IsDefault));
     }
 
     [Fact]
-    public async Task Create_settings_links_character_and_timbre_and_follows_the_timbre_channel()
+    public async Task Create_settings_links_character_and_timbre_and_keeps_the_character_channel()
     {
-        var character = await NewCharacterAsync((await NewChannelAsync()).Id);
-        var timbreChannel = await NewChannelAsync();
-        var timbre = await NewTimbreAsync(timbreChannel.Id, (await NewConfigAsync()).Id, "voice-1");
+        var channel = await NewChannelAsync();
+        var character = await NewCharacterAsync(channel.Id);
+        var timbre = await NewTimbreAsync((await NewChannelAsync()).Id, (await NewConfigAsync()).Id, "voice-1");
         var userId = Guid.NewGuid();
 
         await Get<ICharacterSettingsRepository>().InsertAsync(await Get<CharacterSettingsManager>().CreateAsync(
@@ -117,13 +121,13 @@ public class ManagerJobTests : HostTestBase
 
         var stored = Assert.Single(await ReadBackAsync<CharacterSettings>());
         Assert.Equal((character.Id, timbre.Id, userId), (stored.CharacterId, stored.TimbreId, stored.UserId));
-        Assert.Equal((timbreChannel.Id, timbreChannel.SiteId), (stored.ChannelId, stored.SiteId));
+        Assert.Equal((channel.Id, channel.SiteId), (stored.ChannelId, stored.SiteId));
         Assert.Equal((15, 0, 9), (stored.SpeedOfSpeech, stored.Tone, stored.Volume));
         Assert.Equal(("Li", "Tutor", "Student", "Be brief"), (stored.UserNickName, stored.SystemNickName, stored.UserPrompt, stored.SystemPromt));
     }
 
     [Fact]
-    public async Task Update_settings_stores_the_new_timbre_and_values()
+    public async Task Update_settings_stores_the_new_timbre_and_values_and_keeps_the_character_channel()
     {
         var channel = await NewChannelAsync();
         var config = await NewConfigAsync();
@@ -132,7 +136,7 @@ public class ManagerJobTests : HostTestBase
         var repository = Get<ICharacterSettingsRepository>();
         var settings = await repository.InsertAsync(await manager.CreateAsync(
             character.Id, (await NewTimbreAsync(channel.Id, config.Id, "voice-1")).Id, 5, 5, 5, Guid.NewGuid(), "Li", "Tutor", null, null, Status.Normal, 1));
-        var otherTimbre = await NewTimbreAsync(channel.Id, config.Id, "voice-2");
+        var otherTimbre = await NewTimbreAsync((await NewChannelAsync()).Id, config.Id, "voice-2");
 
         await repository.UpdateAsync(await manager.UpdateAsync(
             settings, otherTimbre.Id, 8, 9, 2, "Lei", "Coach", "Pupil", "Be kind", Status.Disabled, 4));
@@ -141,5 +145,6 @@ public class ManagerJobTests : HostTestBase
         Assert.Equal((otherTimbre.Id, 8, 9, 2), (stored.TimbreId, stored.SpeedOfSpeech, stored.Tone, stored.Volume));
         Assert.Equal(("Lei", "Coach", "Pupil", "Be kind"), (stored.UserNickName, stored.SystemNickName, stored.UserPrompt, stored.SystemPromt));
         Assert.Equal((Status.Disabled, 4), (stored.Status, stored.Sort));
+        Assert.Equal((channel.Id, channel.SiteId), (stored.ChannelId, stored.SiteId));
     }
 }

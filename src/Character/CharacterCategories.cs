@@ -9,7 +9,7 @@ namespace QuaviNia.XTime.AICharacter.Character
     /// <summary>
     /// 数字人分类
     /// </summary>
-    public class CharacterCategories : Entity, IMultiTenant, ISoftDelete
+    public class CharacterCategories : Entity, IMultiTenant
     {
         public Guid? TenantId { get; set; }
 

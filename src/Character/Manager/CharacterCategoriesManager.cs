@@ -70,18 +70,21 @@ namespace QuaviNia.XTime.AICharacter.Character.Manager
             {
                 existCategoryIds = existCategories.Select(x => x.CategoryId).ToList();
 
+                // Requested ids are taken with their parents, as CreateAsync links them.
+                var requestCategoryIds = (await _categoriesManager.GetCategoryParents(categoryIdList).ConfigureAwait(false)).Select(x => x.Id).ToList();
                 // Requested ids that already exist are kept as they are.
-                List<Guid> retainCategoryIds = categoryIdList.Where(x => existCategoryIds.Contains(x)).ToList();
+                List<Guid> retainCategoryIds = requestCategoryIds.Where(x => existCategoryIds.Contains(x)).ToList();
                 // Existing ids that were not requested are deleted; this is a lazy query over
                 // retainCategoryIds.
                 var deleteCategoryIds = existCategoryIds.Where(x => !retainCategoryIds.Contains(x));
                 // Only requested ids that are not yet linked get new links.
-                List<Guid> addCategoryIds = categoryIdList.Where(x => !retainCategoryIds.Contains(x)).ToList();
+                List<Guid> addCategoryIds = requestCategoryIds.Where(x => !retainCategoryIds.Contains(x)).ToList();
                 // Deletes run inside the unit of work, while the new links are only returned for
                 // the caller to insert.
                 await _characterCategoriesRepository.DeleteAsync(x => x.CharacterId == characterId && deleteCategoryIds.Contains(x.CategoryId)).ConfigureAwait(false);
 
-                characterCategories = await CreateAsync(characterId, addCategoryIds).ConfigureAwait(false);
+                // Parents that are already linked are not returned again.
+                characterCategories = (await CreateAsync(characterId, addCategoryIds).ConfigureAwait(false)).Where(x => !retainCategoryIds.Contains(x.CategoryId)).ToList();
             }
             else
             {

@@ -73,8 +73,8 @@ namespace QuaviNia.XTime.AICharacter.Character.Manager
                 status,
                 sort);
 
-            // The timbre lookup runs second, so its ChannelId and SiteId overwrite the ones copied
-            // from the character.
+            // ChannelId and SiteId are copied from the character; the timbre lookup leaves them as
+            // they are.
             await SetCharacterId(model, characterId).ConfigureAwait(false);
             await SetTimbreId(model, timbreId).ConfigureAwait(false);
 
@@ -109,7 +109,7 @@ namespace QuaviNia.XTime.AICharacter.Character.Manager
             QuaviNia.XTime.Enum.Status status,
             int sort)
         {
-            // A new timbre also resets the setting's ChannelId and SiteId to that timbre's values.
+            // A new timbre keeps the setting's ChannelId and SiteId, which follow its character.
             await SetTimbreId(model, timbreId).ConfigureAwait(false);
             model.SetSort(sort);
             model.SetUserNickName(userNickName);
@@ -189,10 +189,6 @@ namespace QuaviNia.XTime.AICharacter.Character.Manager
                  nameof(timbreId));
             }
 
-            // Setting channel and site from the timbre means a timbre from another channel moves
-            // the setting to that channel.
-            characterSettings.ChannelId = timbre.ChannelId;
-            characterSettings.SiteId = timbre.SiteId;
             characterSettings.TimbreId = timbreId;
         }
     }

@@ -108,9 +108,9 @@ public class TimbresManager : DomainService
                 });
                 await _timbresRepository.UpdateManyAsync(isDefaults).ConfigureAwait(false);
             }
-            // Passing false never clears an existing default; it only skips this block.
-            timbres.IsDefault = isDefault;
         }
+        // Passing false clears this voice's own default.
+        timbres.IsDefault = isDefault;
 
         timbres.ChannelId = channel.Id;
         // SiteId always follows the channel, so it cannot drift from ChannelId.
