@@ -83,8 +83,8 @@ namespace QuaviNia.XTime.AICharacter.Character.Manager
                 // the caller to insert.
                 await _characterCategoriesRepository.DeleteAsync(x => x.CharacterId == characterId && deleteCategoryIds.Contains(x.CategoryId)).ConfigureAwait(false);
 
-                // Parents that are already linked are not returned again.
-                characterCategories = (await CreateAsync(characterId, addCategoryIds).ConfigureAwait(false)).Where(x => !retainCategoryIds.Contains(x.CategoryId)).ToList();
+                // addCategoryIds already holds the parents, so each id gets its link without a second lookup.
+                characterCategories = addCategoryIds.Select(x => new CharacterCategories(characterId, x)).ToList();
             }
             else
             {
