@@ -34,12 +34,12 @@ namespace QuaviNia.XTime.AICharacter.Character.Manager
         public async Task<List<CharacterCategories>> CreateAsync(Guid characterId, List<Guid> categoryIdList)
         {
             // The returned links are not inserted; the caller must persist them.
-            List<CharacterCategories> articleCategories = new();
+            List<CharacterCategories> characterCategories = new();
 
             // With an empty list, return at once and skip the category lookup.
             if (!categoryIdList.Any())
             {
-                return articleCategories;
+                return characterCategories;
             }
             // Links are made for whatever GetCategoryParents returns, which may be more categories
             // than were requested.
@@ -47,10 +47,10 @@ namespace QuaviNia.XTime.AICharacter.Character.Manager
 
             foreach (var category in categories)
             {
-                articleCategories.Add(new CharacterCategories(characterId, category.Id));
+                characterCategories.Add(new CharacterCategories(characterId, category.Id));
             }
 
-            return articleCategories;
+            return characterCategories;
         }
 
         /// <summary>
