@@ -21,12 +21,12 @@ public class TimbresManager : DomainService
 {
     private readonly ITimbresRepository _timbresRepository;
     private readonly IChannelsRepository _channelsRepository;
-    private readonly Site.Common.IThirdPartyAppConfigsRepository _thirdPartyAppConfigsRepository;
+    private readonly IThirdPartyAppConfigsRepository _thirdPartyAppConfigsRepository;
 
     public TimbresManager(
         ITimbresRepository timbresRepository,
         IChannelsRepository channelsRepository,
-        Site.Common.IThirdPartyAppConfigsRepository thirdPartyAppConfigsRepository) {
+        IThirdPartyAppConfigsRepository thirdPartyAppConfigsRepository) {
         _timbresRepository = timbresRepository;
         _channelsRepository = channelsRepository;
         _thirdPartyAppConfigsRepository = thirdPartyAppConfigsRepository;
@@ -88,10 +88,10 @@ public class TimbresManager : DomainService
         
         // Code match ignores case, so "Voice1" and "voice1" collide within the same config and
         // channel.
-        var exiting = await _timbresRepository
+        var existing = await _timbresRepository
             .FirstOrDefaultAsync(x => x.ThirdPartyAppConfigId == thirdPartyAppConfigId && x.ChannelId ==channelId&& x.ThirdPartyTimbresCode.ToLower() == thirdPartyTimbresCode.ToLower()).ConfigureAwait(false);
         // Finding itself is allowed, so an update may keep its own code.
-        if (exiting != null && exiting.Id != timbres.Id) {
+        if (existing != null && existing.Id != timbres.Id) {
             throw new CodeAlreadyExistsErrorException(thirdPartyTimbresCode);
         }
                        
@@ -101,12 +101,12 @@ public class TimbresManager : DomainService
         if (isDefault) {
             // Clears the default on every voice in the repository, not just this channel or site,
             // so at most one stays default.
-            var isDefaults= await _timbresRepository.GetListAsync(x=>x.IsDefault==true).ConfigureAwait(false);
-            if (isDefaults.Any()) {
-                isDefaults.ForEach(x=> {
+            var defaultTimbres= await _timbresRepository.GetListAsync(x=>x.IsDefault==true).ConfigureAwait(false);
+            if (defaultTimbres.Any()) {
+                defaultTimbres.ForEach(x=> {
                     x.IsDefault = false;
                 });
-                await _timbresRepository.UpdateManyAsync(isDefaults).ConfigureAwait(false);
+                await _timbresRepository.UpdateManyAsync(defaultTimbres).ConfigureAwait(false);
             }
         }
         // Passing false clears this voice's own default.
