@@ -33,7 +33,7 @@ using (var scope = application.ServiceProvider.CreateScope())
     var config = await services.GetRequiredService<IThirdPartyAppConfigsRepository>().InsertAsync(new ThirdPartyAppConfigs(Guid.NewGuid()));
     Console.WriteLine($"Stored channel {channel.Id} (site {channel.SiteId}), category {parent.Id} with child {child.Id}, app config {config.Id}");
 
-    // 1-2 数字人
+    // 数字人
     var characters = services.GetRequiredService<ICharactersRepository>();
     var charactersManager = services.GetRequiredService<CharactersManager>();
     var character = await characters.InsertAsync(await charactersManager.CreateAsync(
@@ -41,7 +41,7 @@ using (var scope = application.ServiceProvider.CreateScope())
     await characters.UpdateAsync(await charactersManager.UpdateAsync(
         character, "Tutor", "tutor.png", "Keeps the conversation", "model-b", CharacterType.MultiRound, Status.Normal, 2, "{}"));
 
-    // 3-4 数字人分类：先关联下级分类（连同上级），再只保留上级分类
+    // 数字人分类：先关联下级分类（连同上级），再只保留上级分类
     var links = services.GetRequiredService<ICharacterCategoriesRepository>();
     var linksManager = services.GetRequiredService<CharacterCategoriesManager>();
     foreach (var link in await linksManager.CreateAsync(character.Id, new List<Guid> { child.Id }))
@@ -53,7 +53,7 @@ using (var scope = application.ServiceProvider.CreateScope())
         await links.InsertAsync(link);
     }
 
-    // 5-6 音色
+    // 音色
     var timbres = services.GetRequiredService<ITimbresRepository>();
     var timbresManager = services.GetRequiredService<TimbresManager>();
     var timbre = await timbres.InsertAsync(await timbresManager.CreateAsync(
@@ -61,7 +61,7 @@ using (var scope = application.ServiceProvider.CreateScope())
     await timbres.UpdateAsync(await timbresManager.UpdateAsync(
         timbre, config.Id, "Voice-1", "Warm and slow", "A slower warm voice", "demo2.mp3", Status.Normal, true, 2));
 
-    // 7-8 数字人设置：超出范围的语速被改为 5
+    // 数字人设置：超出范围的语速被改为 5
     var settings = services.GetRequiredService<ICharacterSettingsRepository>();
     var settingsManager = services.GetRequiredService<CharacterSettingsManager>();
     var setting = await settings.InsertAsync(await settingsManager.CreateAsync(
